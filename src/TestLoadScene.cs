@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
-using DG.Tweening;
-using UnityEngine.UI;
 public class TestLoadScene
 {
 
@@ -35,6 +33,7 @@ public class TestLoadScene
     float progressValue = 0;
     public IEnumerator LoadReallyScene(string path)
     {
+        loadScene1(path);
         Debug.Log(path);
         string[] GamePath = path.Split('%');
         Debug.Log(GamePath[0]);
