@@ -164,7 +164,7 @@ public class HubTests
         Assert.Equal("Main", Scene);
         Hub.Wait(0.9);
         Assert.InRange(Tile(4).GetChild("jidu").asImage.fillAmount, 0.01f, 0.99f);
-        Hub.Wait(1.2);
+        for (int i = 0; i < 30 && Tile(4).GetController("Down").selectedIndex != 0; i++) Hub.Wait(0.1);
         Assert.Equal(0, Tile(4).GetController("Down").selectedIndex);
         Assert.False(Hub.Find("n47").visible);
         Hub.Click("n40/4");

@@ -138,7 +138,7 @@ namespace UnityEngine
             }
         }
 
-        public class UnityWebRequestAsyncOperation : AsyncOperation { public UnityWebRequest webRequest { get; internal set; } }
+        public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
         public class UnityWebRequest
         {
@@ -160,7 +160,7 @@ namespace UnityEngine
             /// <summary>Downloads on another thread; the result and completed come on the main thread.</summary>
             public UnityWebRequestAsyncOperation SendWebRequest()
             {
-                var op = new UnityWebRequestAsyncOperation { webRequest = this };
+                var op = new UnityWebRequestAsyncOperation();
                 Task.Run(async () =>
                 {
                     string fault = null;

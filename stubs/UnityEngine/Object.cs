@@ -210,7 +210,7 @@ namespace UnityEngine
             Guard(() => c.done = !c.routine.MoveNext());
         }
 
-        static bool Waiting(object y) => y is CustomYieldInstruction c ? c.keepWaiting : y is AsyncOperation a ? !a.isDone : y is Coroutine co && !co.done;
+        static bool Waiting(object y) => y is CustomYieldInstruction c ? c.keepWaiting : y is AsyncOperation a && !a.isDone;
 
         public static void RunFrame()
         {
