@@ -34,7 +34,10 @@ public class ADManager : MonoBehaviour
     private void OnDestroy()
     {
 
-        _instance = null;
+        if (_instance == this)
+        {
+            _instance = null;
+        }
     }
     // Use this for initialization
     void Awake() {

@@ -62,6 +62,7 @@ public class CopyFile : MonoBehaviour
 
     void Awake()
     {
+        _ins = this;
         if (SaveBall)
         {
             LocalPath.Add(0);
@@ -98,6 +99,10 @@ public class CopyFile : MonoBehaviour
     void OnEnable()
     {
         InvokeRepeating("UpdateSchedule", 1, 1);
+    }
+    void OnDisable()
+    {
+        CancelInvoke("UpdateSchedule");
     }
 
     void UpdateSchedule()

@@ -25,13 +25,14 @@ public class MainSceneSp :BaseSprite{
     /// </summary>
     private int[] DongHua = new int[] { 100, 1, 100, 100, 2, 1, 100, 100, 100, 2 };
     /// <summary>
-    /// Per game number, the "NameIndex" controller page. Only the first four tiles use it.
+    /// Per game number, the "NameIndex" controller page; 100 means leave the controller unchanged.
+    /// Only the first four tiles use it.
     /// </summary>
     private int[] NameIndex = new int[] { 100, 4, 100, 100, 1, 2, 100, 100, 100, 3 };
     private GObject Hint;
     /// <summary>
-    /// Static list of visible tiles in config order, so a position in the config array is also a
-    /// position in this list. GetHomeItem and goGame depend on that.
+    /// Static list of visible tiles in the order they were laid out. Each tile's data is its game
+    /// number, so GetHomeItem and goGame find a game's tile here even after the saved config changes.
     /// </summary>
     private static System.Collections.Generic.List<GObject> gobj;
     /// <summary>
@@ -205,7 +206,10 @@ public class MainSceneSp :BaseSprite{
                 {
                     mainView.GetChild("n40").asCom.GetChildAt(i).asCom.GetController("Hot").selectedIndex = DongHua[index];
                 }
-                mainView.GetChild("n40").asCom.GetChildAt(i).asCom.GetController("NameIndex").selectedIndex = NameIndex[index];
+                if (NameIndex[index] != 100)
+                {
+                    mainView.GetChild("n40").asCom.GetChildAt(i).asCom.GetController("NameIndex").selectedIndex = NameIndex[index];
+                }
                 if (SetLanguage.Instance.Language)
                 {
                     if (SaveName[index].Contains("V"))
@@ -390,10 +394,10 @@ public class MainSceneSp :BaseSprite{
                             Hint.visible = true;
                             Hint.asCom.GetTransition("t1").Play(HintY);
                             config = PlayerPrefs.GetString("config", config);
-                            string[] arr = config.Split(new char[] { ',' });
+                            string[] arr = gobj.ConvertAll(g => g.data + "").ToArray();
                             Debug.Log(config + "界面总长度：" + gobj.Count);
-                            // Assumes the game is in the current config. If it is not, index is -1
-                            // and the list lookup throws.
+                            // Assumes the game has a tile. If it has none, index is -1 and the list
+                            // lookup throws.
                             int index = System.Array.IndexOf(arr, down[j].GetGameIndex);
                             Debug.Log("<<<<<<<<<<<" + index);
                             gobj[index].asCom.GetController("Down").selectedIndex = 1;
@@ -457,9 +461,9 @@ public class MainSceneSp :BaseSprite{
     private GObject GetHomeItem(string str)
     {
         config = PlayerPrefs.GetString("config", config);
-        string[] arr = config.Split(new char[] { ',' });
+        string[] arr = gobj.ConvertAll(g => g.data + "").ToArray();
         int index = System.Array.IndexOf(arr, str);
-        // Returns null for games that are not in the config, and callers skip those.
+        // Returns null for games that have no tile, and callers skip those.
         if (index != -1)
         {
             return gobj[index];

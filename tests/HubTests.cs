@@ -63,10 +63,10 @@ public class HubTests
     [Fact]
     public void HomeScreenLaysOutTheConfiguredTiles()
     {
-        Boot("4,9,5,1,8,7");
+        Boot("4,9,5,2,8,7");
         Hub.Wait(1.3);
         Assert.True(Hub.Find("").visible);
-        Assert.Equal(new object[] { 4, 9, 5, 1, 8, 7, null, null }, Enumerable.Range(0, 8).Select(i => Tile(i).visible ? Tile(i).data : null));
+        Assert.Equal(new object[] { 4, 9, 5, 2, 8, 7, null, null }, Enumerable.Range(0, 8).Select(i => Tile(i).visible ? Tile(i).data : null));
         Assert.Equal("ui://MainScene/gxqdzzV", Tile(0).GetChild("n42").asLoader.url);
         Assert.Equal("ui://MainScene/gxqdzz#CN", Tile(0).GetChild("n53").asLoader.url);
         Assert.Equal(2, Tile(0).GetController("Hot").selectedIndex);
@@ -158,6 +158,8 @@ public class HubTests
     {
         Boot("1,4,5,9,2");
         Hub.Wait(1.2);
+        Assert.Same(GameObject.Find("Main").GetComponent<CopyFile>(), CopyFile.Ins);
+        PlayerPrefs.SetString("config", "2,1,4,5"); // the server's config, come after the tiles were laid out
         Hub.Click("n40/4");
         Assert.True(Hub.Find("n47").visible);
         Assert.Equal(1, Tile(4).GetController("Down").selectedIndex);

@@ -180,6 +180,8 @@ namespace UnityEngine
 
         public void InvokeRepeating(string method, float time, float repeatRate) =>
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = method, due = Time.time + time, rate = repeatRate });
+
+        public void CancelInvoke(string method) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == method);
     }
 
     /// <summary>The engine's loop: the player and the tests run it a frame at a time.</summary>
