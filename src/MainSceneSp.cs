@@ -394,11 +394,10 @@ public class MainSceneSp :BaseSprite{
                             Hint.visible = true;
                             Hint.asCom.GetTransition("t1").Play(HintY);
                             config = PlayerPrefs.GetString("config", config);
-                            string[] arr = gobj.ConvertAll(g => g.data + "").ToArray();
                             Debug.Log(config + "界面总长度：" + gobj.Count);
                             // Assumes the game has a tile. If it has none, index is -1 and the list
                             // lookup throws.
-                            int index = System.Array.IndexOf(arr, down[j].GetGameIndex);
+                            int index = gobj.FindIndex(g => g.data + "" == down[j].GetGameIndex);
                             Debug.Log("<<<<<<<<<<<" + index);
                             gobj[index].asCom.GetController("Down").selectedIndex = 1;
 
@@ -460,9 +459,7 @@ public class MainSceneSp :BaseSprite{
     }
     private GObject GetHomeItem(string str)
     {
-        config = PlayerPrefs.GetString("config", config);
-        string[] arr = gobj.ConvertAll(g => g.data + "").ToArray();
-        int index = System.Array.IndexOf(arr, str);
+        int index = gobj.FindIndex(g => g.data + "" == str);
         // Returns null for games that have no tile, and callers skip those.
         if (index != -1)
         {
