@@ -181,7 +181,7 @@ public class MainSceneSp :BaseSprite{
             Debug.Log("储存当前几个场景");
 
             PlayerPrefs.SetInt("SceneIndex", 1);
-            SetSceeIndex(arr);
+            SetSceneIndex(arr);
             PayManager.PlaqueAd = "level_fail";
             Debug.Log("单模式" + PayManager.PlaqueAd);
             return;
@@ -292,7 +292,7 @@ public class MainSceneSp :BaseSprite{
     /// <summary>
     /// Only arr[0] is used. Number 6 and unknown numbers fall through without loading anything.
     /// </summary>
-    private void SetSceeIndex(string[] arr)
+    private void SetSceneIndex(string[] arr)
     {
         if (int.Parse(arr[0])==1)
         {
@@ -342,7 +342,7 @@ public class MainSceneSp :BaseSprite{
         }
 
     }
-    private void HintY()
+    private void HideHint()
     {
         Debug.Log("设置当前飘字完成");
         Hint.visible = false;
@@ -376,13 +376,13 @@ public class MainSceneSp :BaseSprite{
         {
             System.Collections.Generic.List<SaveDownload> down = CopyFile.Ins.GetDownPath();
             Debug.Log(down.Count + "下载资源长度");
-            string PathF = CopyFile.PathF1[i];
+            string fileName = CopyFile.PathF1[i];
             // An empty path, or no matching download entry, leaves value at 0, so nothing opens.
-            if (PathF != "")
+            if (fileName != "")
             {
                 for (int j = 0; j < down.Count; j++)
                 {
-                    if ("/" + down[j].GetFileSuffixes() == PathF)
+                    if ("/" + down[j].GetFileSuffixes() == fileName)
                     {
                         value = down[j].GetDownSize();
                         // GetDownSize is treated as a progress fraction, where 1 means complete.
@@ -392,7 +392,7 @@ public class MainSceneSp :BaseSprite{
                         {
                             Debug.Log("打开下载提示" + down[j].GetGameIndex);
                             Hint.visible = true;
-                            Hint.asCom.GetTransition("t1").Play(HintY);
+                            Hint.asCom.GetTransition("t1").Play(HideHint);
                             config = PlayerPrefs.GetString("config", config);
                             Debug.Log(config + "界面总长度：" + gobj.Count);
                             // Assumes the game has a tile. If it has none, index is -1 and the list
