@@ -26,7 +26,7 @@ public class MainSceneUI : MonoBehaviour
 
         Input.multiTouchEnabled = false;
         GRoot.inst.SetContentScaleFactor(MainSpriteController.design_width, MainSpriteController.design_height, UIContentScaler.ScreenMatchMode.MatchWidth);
-        EventManager.GetInstance.AddEventListener("LoadScene", loadScene1);
+        EventManager.GetInstance.AddEventListener("LoadScene", OnLoadScene);
         ui = new MainSceneSp();
         // Unloads the bundle from the last game, including its loaded objects, so the bundle can
         // be opened again.
@@ -37,14 +37,14 @@ public class MainSceneUI : MonoBehaviour
         }
 
     }
-    private void loadScene1(object _data)
+    private void OnLoadScene(object _data)
     {
         sceneName = _data.ToString();
         Debug.Log("fffffffffffffffffffffffffffffffffffffff"+sceneName);
         string path = Application.streamingAssetsPath + sceneName;
-        string[] cc = sceneName.Split(new char[] { '%' });
-        GetPath(cc[0]+"");
-        StartCoroutine(LoadScene2(path));
+        string[] parts = sceneName.Split(new char[] { '%' });
+        GetPath(parts[0]);
+        StartCoroutine(LoadBundleScene(path));
     }
     private void GetPath(string sceneName)
     {
@@ -56,10 +56,10 @@ public class MainSceneUI : MonoBehaviour
         FilePath.Add(Application.streamingAssetsPath + CopyFile.PathF[PathIndex]);
         FilePath.Add(Application.persistentDataPath + CopyFile.PathF1[PathIndex]);
     }
-    IEnumerator LoadScene2(string path)
+    IEnumerator LoadBundleScene(string path)
     {
         AssetBundle ab = null;
-        string[] GamePath = path.Split(char.Parse("%"));
+        string[] GamePath = path.Split('%');
         Debug.Log(GamePath[0]);
         Debug.Log(GamePath[1]);
         // A bundle is loaded only when the path entry is non-empty. The streaming assets copy is

@@ -21,7 +21,7 @@ public class TestLoadScene
     }
 
     string sceneName;
-    void loadScene1(object _data)
+    void OnLoadScene(object _data)
     {
         ui = new MainSceneSp();
         Debug.Log("fffffffffffffffffffffffffffffffffffffff" + sceneName);
@@ -33,7 +33,7 @@ public class TestLoadScene
     float progressValue = 0;
     public IEnumerator LoadReallyScene(string path)
     {
-        loadScene1(path);
+        OnLoadScene(path);
         Debug.Log(path);
         string[] GamePath = path.Split('%');
         Debug.Log(GamePath[0]);
