@@ -380,7 +380,7 @@ public class AndroidManager : MonoBehaviour
             IOSManager.TJCustomEvent2(eventId, label);
 
         }
-        Debug.Log("TJManager:" + eventId + "<-TJCustomEvent2->" + label + "");
+        Debug.Log("TJManager:" + eventId + "<-TJCustomEvent2->" + label);
     }
 
 
