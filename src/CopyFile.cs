@@ -114,12 +114,12 @@ public class CopyFile : MonoBehaviour
     {
     }
 
-    private void CopyFolder(string sourcePath, string destPath)
+    private void MoveFile(string sourcePath, string destPath)
     {
         Debug.Log("文件所在路径：" + sourcePath);
-        string destPath1 = destPath + "/" + Path.GetFileNameWithoutExtension(sourcePath) + ".unity3d";
-        Debug.Log("目标路劲：" + destPath1);
-        File.Move(sourcePath, destPath1);
+        string destFile = destPath + "/" + Path.GetFileNameWithoutExtension(sourcePath) + ".unity3d";
+        Debug.Log("目标路劲：" + destFile);
+        File.Move(sourcePath, destFile);
     }
     /// <summary>
     /// 检查需要下载的文件路径
